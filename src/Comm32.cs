@@ -388,6 +388,12 @@ namespace EPCOMM
 
 			this.axMSComm1.OnComm += new EventHandler(axMSComm1_OnComm);
 		}
+		static Comm32()
+		{
+			initPropertyNames();
+			initMethodEventNames();
+			DefImg = new Bitmap(typeof(Comm32), "Comm32.bmp");
+		}
 		/// <summary>
 		/// Init builds the ActiveX child and the property descriptors, then hooks OnComm.
 		/// </summary>
@@ -408,6 +414,7 @@ namespace EPCOMM
 			set
 			{
 				TYPENAME = value;
+				InitUIRes();
 			}
 		}
 
@@ -442,6 +449,7 @@ namespace EPCOMM
 			set
 			{
 				sDesc = value;
+				InitUIRes();
 			}
 		}
 
