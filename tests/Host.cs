@@ -1,5 +1,8 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Windows.Forms;
 using EPControl;
-using EPCOMM;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -7,29 +10,62 @@ using Xunit;
 namespace EPCOMM.Tests
 {
 	/// <summary>
-	/// Creates Comm32 as the host does and performs its methods as the host's actions do.
+	/// Does the host's part: creates Comm32, performs its methods and runs the message loop.
 	/// </summary>
 	static class Host
 	{
-		public static Comm32 Create()
+		public const int SetProp = 0, AssignActions = 1, OpenPort = 2, ClosePort = 3, Send = 4, WaitForCall = 5;
+
+		public static Comm32 Create( bool runMode = true )
 		{
+			clsAppGlobals.RunMode = runMode;
 			Comm32 c = new Comm32();
 			c.StaticTypeName = "Comm32";
 			c.StaticDescription = "Serial port";
+			c.OnModeChange(runMode);
 			return c;
 		}
-	}
 
-	public class BuildTests
-	{
-		[Fact]
-		public void CreatedAsTheHostDoes()
+		public static void Do( Comm32 c, int method, params object[] values )
 		{
-			Comm32 c = Host.Create();
-			Assert.Equal(29, c.Count);
-			Assert.Equal("Port", c.GetPropertyName(8));
-			Assert.Equal(6, c.getMethodCount());
-			Assert.Equal("WaitForCall", c.getMethod(5).MethodName);
+			clsAction act = new clsAction(c.getMethod(method));
+			for( int n=0; n<values.Length; n++ )
+				act.methodParams[n].setProperty(values[n]);
+			c.DO(act, null, new EPSTDEventArgs());
+		}
+
+		/// <summary>
+		/// Gives every event a task, as the host's run-time does; the list gets each event's name
+		/// when it is raised.
+		/// </summary>
+		public static List<string> Watch( Comm32 c )
+		{
+			List<string> raised = new List<string>();
+			clsAppGlobals.OnLoadEventHandler = delegate( bool bIsAction, int ID )
+			{
+				return new clsTask(delegate { raised.Add(c.getEventNameByID(ID)); });
+			};
+			for( int n=0; n<c.getEventCount(); n++ )
+			{
+				clsEventID eid = new clsEventID();
+				eid.EventID = c.getEventByIndex(n).getBaseEvent().ID;
+				clsPerformerActions task = new clsPerformerActions();
+				task.bIsTask = true;
+				task.ActionID = eid.EventID;
+				Do(c, AssignActions, eid, task);
+			}
+			return raised;
+		}
+
+		public static bool Pump( Func<bool> done )
+		{
+			DateTime end = DateTime.Now.AddSeconds(10);
+			while( !done() && DateTime.Now<end )
+			{
+				Application.DoEvents();
+				Thread.Sleep(10);
+			}
+			return done();
 		}
 	}
 }
