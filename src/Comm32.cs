@@ -241,6 +241,8 @@ namespace EPCOMM
 					}
 	            }
 			}
+			else if (axMSComm1.CommEvent == (short)OnCommConstants.comEvCTS)
+				eCTSLineChanged.epHandler(this,e);
 			eGotData.epHandler(this,e);
 		}
 

@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
 using EPControl;
@@ -55,6 +58,32 @@ namespace EPCOMM.Tests
 				Do(c, AssignActions, eid, task);
 			}
 			return raised;
+		}
+
+		/// <summary>
+		/// Starts the modem stand-in in this process on a free TCP port that COM&lt;port&gt; names;
+		/// the writer gets each line it receives.
+		/// </summary>
+		public static StringWriter StartModem( short port, params string[] numberAndCommand )
+		{
+			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+			free.Start();
+			string tcp = ((IPEndPoint)free.LocalEndpoint).Port.ToString();
+			free.Stop();
+			StringWriter received = new StringWriter();
+			Console.SetOut(received);
+			List<string> args = new List<string>(numberAndCommand);
+			args.Insert(0, tcp);
+			Thread modem = new Thread(delegate() { EPCOMM.Modem.Modem.Main(args.ToArray()); });
+			modem.IsBackground = true;
+			modem.Start();
+			Environment.SetEnvironmentVariable("COM" + port, "127.0.0.1:" + tcp);
+			Pump(delegate
+			{
+				try { new TcpClient("127.0.0.1", int.Parse(tcp)).Close(); return true; }
+				catch( SocketException ) { return false; }
+			});
+			return received;
 		}
 
 		public static bool Pump( Func<bool> done )
