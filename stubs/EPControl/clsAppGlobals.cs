@@ -45,7 +45,7 @@ namespace EPControl
 			texts[index] = text;
 		}
 
-		public string GetDefault( ushort index )
+		internal string GetDefault( ushort index )
 		{
 			return texts[index];
 		}
