@@ -390,6 +390,9 @@ namespace EPCOMM
 
 			this.axMSComm1.OnComm += new EventHandler(axMSComm1_OnComm);
 		}
+		/// <summary>
+		/// The names, the method table and the default image are shared by every instance.
+		/// </summary>
 		static Comm32()
 		{
 			initPropertyNames();
