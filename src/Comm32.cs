@@ -201,13 +201,13 @@ namespace EPCOMM
 		}
 
 		/// <summary>
-		/// Handles every MSComm OnComm notification. Only receive events feed the line buffer, but
-		/// GotData is raised for every comm event, including non-receive events such as CTS changes
-		/// or errors.
+		/// Handles every MSComm OnComm notification. Only receive events while waiting for a call
+		/// feed the line buffer; after OpenPort the data stay for the Input property. GotData is
+		/// raised for every comm event, including non-receive events such as CTS changes or errors.
 		/// </summary>
 		private void axMSComm1_OnComm(object sender, System.EventArgs e)
 		{
-			if (axMSComm1.CommEvent == (short)OnCommConstants.comEvReceive) 
+			if (axMSComm1.CommEvent == (short)OnCommConstants.comEvReceive && _status != EnumModemStatus.Unknown) 
 			{
 				// Drains the receive buffer completely in one call. When InputLen is 1 (as
 				// waitForCall sets it), each Input read returns a single character, so the line
@@ -325,6 +325,7 @@ namespace EPCOMM
 				axMSComm1.InputLen = clsProperty.ToInt16(propDescs[ID_InputLength].objProperty.getCoreValue());
 				axMSComm1.NullDiscard = clsProperty.ToBool(propDescs[ID_NullDiscard].objProperty.getCoreValue());
 				axMSComm1.RTSEnable = true;
+				_status = EnumModemStatus.Unknown;
 
 				axMSComm1.PortOpen = true;
 			}

@@ -77,13 +77,15 @@ namespace EPCOMM.Tests
 			StringWriter modem;
 			Comm32 c = Open1(out modem);
 			List<string> raised = Host.Watch(c);
+			c.setProperty(InputMode, null, MSCommLib.InputModeConstants.comInputModeText);
 			Host.Do(c, Host.OpenPort);
 			c.setProperty(Output, null, @"AT\r");
 			Host.Do(c, Host.Send);
 			Assert.True(Host.Pump(() => raised.Contains("OnComm")));
+			Assert.True(Host.Pump(() => (short)c.getProperty(InBufferCount, null)==6));
+			Assert.Equal("\r\nOK\r\n", c.getProperty(Input, null));
 
 			c.setProperty(RThreshold, null, (short)0);
-			c.setProperty(InputMode, null, MSCommLib.InputModeConstants.comInputModeText);
 			Host.Do(c, Host.OpenPort);
 			Host.Do(c, Host.Send);
 			Assert.True(Host.Pump(() => (short)c.getProperty(InBufferCount, null)==6));
