@@ -63,9 +63,9 @@ namespace EPCOMM
 		private static string[] EventNames = new string[eventCount];
 		private static string[] EventDescs = new string[eventCount];
 		/// <summary>
-		/// Indexed by the ID_ constants, and its length must equal PropertyCount (29).
+		/// Indexed by the ID_ constants, and its length must equal PropertyCount.
 		/// </summary>
-		private clsPropertyDesc[] propDescs = new clsPropertyDesc[29];
+		private clsPropertyDesc[] propDescs = new clsPropertyDesc[PropertyCount];
 		private const int IDM_SetProp = 0;
 		private const int IDM_AssignActs = 1;
 		private const int IDM_Open = 2;
