@@ -415,7 +415,7 @@ namespace EPCOMM
 		{
 			get
 			{
-				return clsAppGlobals.objUIText.GetText(objUIType, (ushort)0);
+				return clsAppGlobals.objUIText.GetText(objUIType, 0);
 			}
 			set
 			{
@@ -490,7 +490,7 @@ namespace EPCOMM
 			set
 			{
 				propDescs[ID_Name].objProperty.setProperty(value);
-				((IProperties)this).Changed = true;
+				Changed = true;
 			}
 		}
 		/// <summary>
@@ -552,8 +552,8 @@ namespace EPCOMM
 			objMethods[IDM_AssignActs].setParamDesc(0, "Event", "The event to assign the actions to.");
 			clsEventID eid = new clsEventID();
 			clsPerformer p = new clsPerformer();
-			p.ControlID = (int)0;//instance ID
-			p.PageID = (int)0;
+			p.ControlID = 0;//instance ID
+			p.PageID = 0;
 			eid.EventID = IDE_GotData;
 			eid.EventOwner = p;
 			clsPropEventDesc WFEd = 
@@ -640,7 +640,7 @@ namespace EPCOMM
 
 		public void setDefault()
 		{
-			string s = ((Iepid)this).InstanceName;
+			string s = InstanceName;
 			propDescs[ID_Name].objProperty.setProperty(s);
 
 		}
@@ -655,8 +655,8 @@ namespace EPCOMM
 			{
 				bool bReload=false;
 				for( int n=1; n<PropertyCount; n++ )
-					((IProperties)this).OnPropertyChange(n, null, ref bReload);
-				((IPerformer)this).OnModeChange(clsAppGlobals.RunMode);
+					OnPropertyChange(n, null, ref bReload);
+				OnModeChange(clsAppGlobals.RunMode);
 			}
 			catch
 			{
@@ -727,7 +727,7 @@ namespace EPCOMM
 				objMethods[index].owner = this;
 				for( int n=0; n<objMethods[index].ParamCount; n++ )
 				{
-					objMethods[index].getParameterType(n).SetOwner((IPerformer)this);
+					objMethods[index].getParameterType(n).SetOwner(this);
 				}
 
 				objMethods[index].SetDescription( clsAppGlobals.objUIText.GetText(objUIMethod, (ushort)index), 
@@ -767,7 +767,7 @@ namespace EPCOMM
 						as clsPerformerProp;
 					if( pP!=null && pPP!=null )
 					{
-						((IProperties)this).setProperty(
+						setProperty(
 							pP.PropertyID, pP.AdditionalID,
 							objAction.methodParams[1].getCoreValue(pP.AdditionalID)
 							);
@@ -782,7 +782,7 @@ namespace EPCOMM
 						clsPerformerActions actions = objAction.methodParams[1].getCoreValue() as clsPerformerActions;
 						if( actions!=null )
 						{
-							IEvent evt = ((IPerformer)this).getEventByID( pEID.EventID );
+							IEvent evt = getEventByID( pEID.EventID );
 							if( evt!=null )
 							{
 								if( clsAppGlobals.OnLoadEventHandler!=null )
@@ -1051,8 +1051,8 @@ namespace EPCOMM
 			propDescs[ID_Name].bRuntimeReadOnly = true;
 			propDescs[ID_Name].nAttributes = 1;
 
-			propDescs[ID_Left] = new clsPropertyDesc(ID_Left, true, (int)0);
-			propDescs[ID_Top] = new clsPropertyDesc(ID_Top, true, (int)0);
+			propDescs[ID_Left] = new clsPropertyDesc(ID_Left, true, 0);
+			propDescs[ID_Top] = new clsPropertyDesc(ID_Top, true, 0);
 			propDescs[ID_Width] = new clsPropertyDesc(ID_Width, true, Width);
 			propDescs[ID_Height] = new clsPropertyDesc(ID_Height, true, Height);
 			propDescs[ID_Enabled] = new clsPropBoolDesc(
@@ -1381,7 +1381,7 @@ namespace EPCOMM
 				if( bChange )
 				{
 					bool reload=false;
-					((IProperties)this).OnPropertyChange(index, oValue, ref reload);
+					OnPropertyChange(index, oValue, ref reload);
 				}
 			}
 		}
@@ -1389,7 +1389,7 @@ namespace EPCOMM
 		{
 			// Goes through the indexer so that the value is refreshed from the ActiveX control
 			// before it is returned.
-			clsPropertyDesc pd = ((IProperties)this)[index];
+			clsPropertyDesc pd = this[index];
 			if( pd!=null )
 			{
 				if( pd.objProperty.IsMultipleValued() )
