@@ -1418,7 +1418,6 @@ namespace EPCOMM
 
 			clsPerformerSerializer obj = new clsPerformerSerializer(this);
 			obj.Load(info, context);
-			int n = obj.VERSION;
 		}
 		#endregion
 

@@ -84,7 +84,6 @@ namespace EPControl
 	public class clsPerformerSerializer
 	{
 		private IPerformer performer;
-		public short VERSION = 0;
 
 		public clsPerformerSerializer( IPerformer performer )
 		{
@@ -102,7 +101,6 @@ namespace EPControl
 		public void Load( SerializationInfo info, StreamingContext context )
 		{
 			IProperties props = (IProperties)performer;
-			VERSION = info.GetInt16("VERSION");
 			for( int n=0; n<props.Count; n++ )
 				props.GetDescObject(n).objProperty = (clsProperty)info.GetValue("p" + n, typeof(clsProperty));
 		}
