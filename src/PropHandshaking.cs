@@ -131,8 +131,8 @@ namespace EPCOMM
 			 bool ret = false;
 			 try
 			 {
-				 // A boxed int, such as the deserialized value, fails this unbox and is therefore
-				 // reported invalid.
+				 // A boxed int, such as the deserialized value, unboxes to the enum as well; other
+				 // types throw here and are reported invalid.
 				 MSCommLib.HandshakeConstants y = (MSCommLib.HandshakeConstants)x;
 				 for( int i=0 ; i<selects.Length ; i++ )
 				 {

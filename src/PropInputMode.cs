@@ -122,7 +122,7 @@ namespace EPCOMM
 			 bool ret = false;
 			 try
 			 {
-				 // Unboxing needs this exact enum type, so boxed ints are reported invalid.
+				 // A boxed int unboxes to the enum as well; other types throw and are reported invalid.
 				 MSCommLib.InputModeConstants y = (MSCommLib.InputModeConstants)x;
 				 for( int i=0 ; i<selects.Length ; i++ )
 				 {
