@@ -556,10 +556,10 @@ namespace EPCOMM
 			p.PageID = 0;
 			eid.EventID = IDE_GotData;
 			eid.EventOwner = p;
-			clsPropEventDesc WFEd = 
+			clsPropEventDesc objPED = 
 				new clsPropEventDesc(0, false, eid);
-			WFEd.bWritableEvent = false;
-			objMethods[IDM_AssignActs].setParameterType(0, WFEd);
+			objPED.bWritableEvent = false;
+			objMethods[IDM_AssignActs].setParameterType(0, objPED);
 
 			objMethods[IDM_AssignActs].setParamDesc(1, "Actions", "The action(s) to be assigned to the event.");
 			clsPropActionsDesc objPAD = new clsPropActionsDesc(1, false, null);
