@@ -79,7 +79,7 @@ namespace EPControl
 	}
 
 	/// <summary>
-	/// Saves and loads a performer's design: its version and every property's value object.
+	/// Saves a performer's version and every property's value object, and loads the values back.
 	/// </summary>
 	public class clsPerformerSerializer
 	{
